@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SpawnPoint : MonoBehaviour
+{
+    /// <summary>
+    /// Entering this trigger currently has no effect.
+    /// </summary>
+    public void OnTriggerEnter(Collider col)
+    {
+    }
+}
