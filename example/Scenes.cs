@@ -117,7 +117,7 @@ public static class Scenes
         Button("pause", menu.transform, () => { leave(); game.SetMenu(); });
         Button("inventory", menu.transform, () => { clicks.PlaySound(1); game.SetInventory(); });
         Button("options", menu.transform, () => { leave(); game.SetOptions(); });
-        Button("resume", pause.transform, () => { leave(); game.ResumeGame(); });
+        Button("resume", menu.transform, () => { leave(); game.ResumeGame(); });
         Button("mainmenu", pause.transform, () => { clicks.PlaySound(1); game.MainMenu(); });
         Button("quit", pause.transform, () => { clicks.PlaySound(0); game.QuitGame(); });
         menu.SetActive(false);
