@@ -74,4 +74,15 @@ public class StartScreenTests
         Play.Lines("press Fire1");
         Assert.Equal("AudioControls: Slider", AudioSource.started[^1]);
     }
+
+    [Fact]
+    public void LinesNotUnderstoodPrintUsageAndChangeNothing()
+    {
+        Play.Start();
+        int frame = Engine.frame;
+        foreach (string line in new[] { "", "jump", "wait x", "axis Horizontal", "ui back", "ui play 3" })
+            Assert.StartsWith(line.StartsWith("ui") ? "no active control" : "type one of:", Play.Lines(line));
+        Assert.Equal(frame, Engine.frame);
+        Assert.True(Play.Active("Main") && !Play.Active("Loading"));
+    }
 }
