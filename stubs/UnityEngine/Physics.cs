@@ -83,15 +83,7 @@ namespace UnityEngine
             return hitInfo.collider != null;
         }
 
-        static List<Collider> Colliders()
-        {
-            List<Collider> all = new List<Collider>();
-            foreach (GameObject g in Engine.objects)
-                foreach (Component c in g.components)
-                    if (c is Collider col && col.Live)
-                        all.Add(col);
-            return all;
-        }
+        static List<Collider> Colliders() => new List<Collider>(Object.FindObjectsOfType<Collider>()).FindAll(c => c.Live);
 
         // How far along the ray it first meets the collider, or -1.
         static float Distance(Ray ray, Collider c)
