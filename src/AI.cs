@@ -49,6 +49,11 @@ public class AI : MonoBehaviour
     private State curState;
     private ItemPoint point;
     /// <summary>
+    /// True while this troop is on its point's head count. Entering Engaged takes it off and
+    /// leaving Engaged puts it back, so repeated state updates leave the count as it is.
+    /// </summary>
+    private bool counted;
+    /// <summary>
     /// Toggled by UpdateConstraints on every call, so calls must come in freeze/unfreeze pairs.
     /// </summary>
     private bool frozen;
@@ -212,18 +217,16 @@ public class AI : MonoBehaviour
         {
             SetTarget(null);
             SetState(State.Idle);
-            // Undoes the freeze applied when the fight started.
-            UpdateConstraints();
+            // Undoes the freeze applied when the fight started; a troop whose target went before
+            // they met was never frozen.
+            if (frozen)
+                UpdateConstraints();
             UpdateStateMat();
             attacking = false;
             if (allegiance != Allegiance.Player)
                 ResetMovement();
             else
                 player.ResetTroop();
-
-            // Balances the +1 that UpdateStateMat adds on entering Idle.
-            if (point != null)
-                point.UpdateCount(allegiance, -1);
         }
     }
 
@@ -236,24 +239,25 @@ public class AI : MonoBehaviour
                 myRend.material = selectedMat;
                 if (skinRend != null)
                     skinRend.material = selectedMat;
-                if (point != null)
+                if (point != null && !counted)
                     point.UpdateCount(allegiance, 1);
                 break;
             case State.Idle:
                 myRend.material = idleMat;
                 if (skinRend != null)
                     skinRend.material = idleMat;
-                if (point != null)
+                if (point != null && !counted)
                     point.UpdateCount(allegiance, 1);
                 break;
             case State.Engaged:
                 myRend.material = engagedMat;
                 if (skinRend != null)
                     skinRend.material = engagedMat;
-                if (point != null)
+                if (point != null && counted)
                     point.UpdateCount(allegiance, -1);
                 break;
         }
+        counted = curState != State.Engaged;
     }
 
     // Returns true if the allegiance is the same
@@ -265,11 +269,15 @@ public class AI : MonoBehaviour
             return false;
     }
 
-    // Sets a reference to the item point 
+    // Sets a reference to the item point, or clears it with null when the troop leaves
     public void SetPoint(GameObject itemPoint)
     {
+        // The point takes one off when a troop leaves, so one taken off while Engaged goes back.
+        if (point != null && !counted)
+            point.UpdateCount(allegiance, 1);
         // The object passed in must carry an ItemPoint.
-        point = itemPoint.GetComponent<ItemPoint>();
+        point = itemPoint == null ? null : itemPoint.GetComponent<ItemPoint>();
+        counted = true;
     }
 
     // Sets the target and its AI 

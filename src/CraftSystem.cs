@@ -107,7 +107,7 @@ public class CraftSystem : MonoBehaviour
                 spawnedTroop = Instantiate(troop, spawn);
             spawnedTroop.name = formatName;
             // Setting the position after Instantiate scatters troops around the spawn.
-            spawnedTroop.transform.position = MoveTroop();
+            spawnedTroop.transform.position = MoveTroop(spawn);
             spawnedTroop.transform.parent = troopParent.transform;
             // Warp moves the NavMeshAgent onto the new position. Without it the agent keeps its
             // own position from spawn time.
@@ -129,7 +129,7 @@ public class CraftSystem : MonoBehaviour
                 {
                     GameObject spawnedEnemy = Instantiate(enemyTroop, enemySpawn);
                     spawnedEnemy.name = villains[Random.Range(0, villains.Length)];
-                    spawnedEnemy.transform.position = MoveTroop();
+                    spawnedEnemy.transform.position = MoveTroop(enemySpawn);
                     spawnedEnemy.transform.parent = troopParent.transform;
                     spawnedEnemy.GetComponent<NavMeshAgent>().Warp(spawnedEnemy.transform.position);
                 }
@@ -137,7 +137,7 @@ public class CraftSystem : MonoBehaviour
                 {
                     GameObject spawnedEnemy = Instantiate(enemySpear, enemySpawn);
                     spawnedEnemy.name = villains[Random.Range(0, villains.Length)];
-                    spawnedEnemy.transform.position = MoveTroop();
+                    spawnedEnemy.transform.position = MoveTroop(enemySpawn);
                     spawnedEnemy.transform.parent = troopParent.transform;
                     spawnedEnemy.GetComponent<NavMeshAgent>().Warp(spawnedEnemy.transform.position);
                 }
@@ -163,7 +163,7 @@ public class CraftSystem : MonoBehaviour
                 spawnedTroop = Instantiate(spearTroop, spawn);
 
             spawnedTroop.name = formatName;
-            spawnedTroop.transform.position = MoveTroop();
+            spawnedTroop.transform.position = MoveTroop(spawn);
             spawnedTroop.transform.parent = troopParent.transform;
             spawnedTroop.GetComponent<NavMeshAgent>().Warp(spawnedTroop.transform.position);
             troopName.text = default;
@@ -194,13 +194,13 @@ public class CraftSystem : MonoBehaviour
     }
 
     // Set the new troop and change the position to avoid direct collisions and odd issues
-    Vector3 MoveTroop()
+    Vector3 MoveTroop(Transform centre)
     {
         // Integer Range excludes 5, so the offsets run from -5 to 4 on each axis.
         int newX = Random.Range(-5, 5);
         int newZ = Random.Range(-5, 5);
 
         // Y is forced to 0, which assumes the ground is at height 0.
-        return new Vector3(spawn.position.x + newX, 0.0f, spawn.position.z + newZ);
+        return new Vector3(centre.position.x + newX, 0.0f, centre.position.z + newZ);
     }
 }

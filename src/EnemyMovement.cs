@@ -115,9 +115,9 @@ public class EnemyMovement : MonoBehaviour
         bool checkPath = false;
         Vector3 spawnPos = default;
 
-        // Retries random offsets until CalculatePath reports a route. It only exits once a
-        // reachable point is found.
-        while (checkPath == false)
+        // Tries one random offset. When CalculatePath reports no route, moving stays false and
+        // MoveRoll rolls again on a later frame.
+        if (checkPath == false)
         {
             curPos = transform.position;
             // A square area of ±moveRange around the current position, keeping the current height.
@@ -133,7 +133,8 @@ public class EnemyMovement : MonoBehaviour
             }
         }
 
-        agent.SetDestination(spawnPos);
+        if (checkPath)
+            agent.SetDestination(spawnPos);
     }
 
     // Checks if theres an enemy or point within range

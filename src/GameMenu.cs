@@ -106,6 +106,8 @@ public class GameMenu : MonoBehaviour
     // Main menu return
     public void MainMenu()
     {
+        // The pause menu stopped time; the start screen and later play need it running.
+        Time.timeScale = 1;
         SceneManager.LoadScene(startScreen.name);
     }
 

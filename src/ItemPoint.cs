@@ -106,6 +106,7 @@ public class ItemPoint : MonoBehaviour
 
             defenders.Remove(col.gameObject);
             UpdateCount(troop.allegiance, -1);
+            troop.SetPoint(null);
         }
     }
 

@@ -74,6 +74,14 @@ public class CombatTests
         Vector3 at = ada.transform.position;
         Play.Lines($"point {at.x} {at.z}", "press Fire1", "point 0 0", "press Fire2", "wait 1");
         Assert.InRange(Vector3.Distance(at, ada.transform.position), 3f, 4f);
+
+        // A target that dies before the two meet leaves the troop free to walk.
+        Play.Get<NavMeshAgent>("Grim").Warp(new Vector3(40, 0, 40));
+        Play.Lines("point 40 40", "press Fire2");
+        Play.Get<AI>("Grim").hp = 0;
+        at = ada.transform.position;
+        Play.Lines("wait 0.1", $"point {at.x} {at.z}", "press Fire1", "point 0 0", "press Fire2", "wait 1");
+        Assert.InRange(Vector3.Distance(at, ada.transform.position), 3f, 4f);
     }
 
     [Fact]

@@ -79,6 +79,7 @@ public class CraftTests
         Assert.Contains(villain.name, Play.Get<CraftSystem>("CraftSystem").villains);
         Assert.NotNull(villain.GetComponent<EnemyMovement>());
         Assert.NotNull(villain.transform.Find("Model").Find("Spear"));
+        Assert.True(Vector3.Distance(villain.transform.position, new Vector3(30, 0, 28)) < 7.2f);
         Play.Lines("type c", "ui craft");
         Assert.Equal(3, Troops(Allegiance.Enemy1).Length);
     }

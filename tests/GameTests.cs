@@ -102,6 +102,7 @@ public class GameTests
         Play.Game();
         Play.Lines("press Menu", "ui mainmenu");
         Assert.Equal("StartScreen", SceneManager.GetActiveScene().name);
+        Assert.Equal(1f, Time.timeScale);
         Play.Game();
         Play.Lines("press Menu", "ui quit");
         Assert.True(Engine.quit);

@@ -10,6 +10,11 @@ public class PointTests
     {
         Play.Game();
         ItemPoint point = Play.Get<ItemPoint>("Notepad Point");
+        // Clicks on a troop at the point, and its leaving to fight, change nothing on the count.
+        Play.Get<EnemyMovement>("Grim").moveChance = 0f;
+        Play.Lines("point -9 -10", "press Fire1", "point -10 12", "press Fire2", "wait 6.5",
+            "point -10 12", "press Fire1", "press Fire1", "point 25 20", "press Fire2", "wait 5");
+        Assert.Equal(Allegiance.Null, point.curSide);
         Play.Lines("point -12 -6", "press Fire1", "point -10 12", "press Fire2", "wait 8");
         Assert.Equal(Allegiance.Player, point.curSide);
         Assert.Equal("Player Owned", point.GetComponent<MeshRenderer>().material.name);
@@ -34,6 +39,12 @@ public class PointTests
         Assert.Equal(Allegiance.Null, point.curSide);
         Play.Lines("wait 0.2");
         Assert.Equal(Allegiance.Player, point.curSide);
+        // A troop that dies on the point no longer holds it.
+        grim.GetComponent<NavMeshAgent>().Warp(new Vector3(11, 0, -14));
+        Play.Lines("wait 0.1");
+        Play.Get<AI>("Bo").hp = 0;
+        Play.Lines("wait 3.2");
+        Assert.Equal(Allegiance.Enemy1, point.curSide);
     }
 
     [Fact]
