@@ -71,17 +71,22 @@ public class CombatTests
         Assert.Contains("Vex: Death Cry", AudioSource.started);
         Play.Lines("wait 0.1");
         Assert.Equal(State.Idle, ada.GetState());
-        Vector3 at = ada.transform.position;
-        Play.Lines($"point {at.x} {at.z}", "press Fire1", "point 0 0", "press Fire2", "wait 1");
-        Assert.InRange(Vector3.Distance(at, ada.transform.position), 3f, 4f);
+        WalksOnOrder(ada);
 
         // A target that dies before the two meet leaves the troop free to walk.
         Play.Get<NavMeshAgent>("Grim").Warp(new Vector3(40, 0, 40));
         Play.Lines("point 40 40", "press Fire2");
         Play.Get<AI>("Grim").hp = 0;
-        at = ada.transform.position;
-        Play.Lines("wait 0.1", $"point {at.x} {at.z}", "press Fire1", "point 0 0", "press Fire2", "wait 1");
-        Assert.InRange(Vector3.Distance(at, ada.transform.position), 3f, 4f);
+        Play.Lines("wait 0.1");
+        WalksOnOrder(ada);
+    }
+
+    // Selects the troop where it stands and sends it towards (0, 0) for a second.
+    static void WalksOnOrder(AI troop)
+    {
+        Vector3 at = troop.transform.position;
+        Play.Lines($"point {at.x} {at.z}", "press Fire1", "point 0 0", "press Fire2", "wait 1");
+        Assert.InRange(Vector3.Distance(at, troop.transform.position), 3f, 4f);
     }
 
     [Fact]
