@@ -117,20 +117,17 @@ public class EnemyMovement : MonoBehaviour
 
         // Tries one random offset. When CalculatePath reports no route, moving stays false and
         // MoveRoll rolls again on a later frame.
-        if (checkPath == false)
-        {
-            curPos = transform.position;
-            // A square area of ±moveRange around the current position, keeping the current height.
-            float xMod = Random.Range(-moveRange, moveRange);
-            float zMod = Random.Range(-moveRange, moveRange);
-            spawnPos = new Vector3(curPos.x + xMod, curPos.y, curPos.z + zMod);
+        curPos = transform.position;
+        // A square area of ±moveRange around the current position, keeping the current height.
+        float xMod = Random.Range(-moveRange, moveRange);
+        float zMod = Random.Range(-moveRange, moveRange);
+        spawnPos = new Vector3(curPos.x + xMod, curPos.y, curPos.z + zMod);
 
-            // If there's an available path, then move
-            if (agent.CalculatePath(spawnPos, new NavMeshPath()) == true)
-            {
-                checkPath = true;
-                moving = true;
-            }
+        // If there's an available path, then move
+        if (agent.CalculatePath(spawnPos, new NavMeshPath()) == true)
+        {
+            checkPath = true;
+            moving = true;
         }
 
         if (checkPath)
