@@ -112,26 +112,20 @@ public class EnemyMovement : MonoBehaviour
     // Randomises the position the enemy will move to, and if it is possible to move there
     void Move()
     {
-        bool checkPath = false;
-        Vector3 spawnPos = default;
-
         // Tries one random offset. When CalculatePath reports no route, moving stays false and
         // MoveRoll rolls again on a later frame.
         curPos = transform.position;
         // A square area of ±moveRange around the current position, keeping the current height.
         float xMod = Random.Range(-moveRange, moveRange);
         float zMod = Random.Range(-moveRange, moveRange);
-        spawnPos = new Vector3(curPos.x + xMod, curPos.y, curPos.z + zMod);
+        Vector3 destination = new Vector3(curPos.x + xMod, curPos.y, curPos.z + zMod);
 
         // If there's an available path, then move
-        if (agent.CalculatePath(spawnPos, new NavMeshPath()) == true)
+        if (agent.CalculatePath(destination, new NavMeshPath()) == true)
         {
-            checkPath = true;
             moving = true;
+            agent.SetDestination(destination);
         }
-
-        if (checkPath)
-            agent.SetDestination(spawnPos);
     }
 
     // Checks if theres an enemy or point within range
