@@ -127,7 +127,7 @@ public class PlayerController : MonoBehaviour
             //raycast variable to store outcome of ray
             RaycastHit hitR;
             //Raycast & object identification check
-            if(Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hitR, Mathf.Infinity, (int) troopLayer))
+            if(Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hitR, Mathf.Infinity, troopLayer))
             {
                 // Every collider on troopLayer is expected to carry an AI component.
                 AI temp = hitR.collider.GetComponent<AI>();
@@ -156,7 +156,7 @@ public class PlayerController : MonoBehaviour
                     return;
                 }
             //Check if raycast hit the movement layer to deselect the current troop
-            } else if(Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hitR, Mathf.Infinity, (int) movLayer) && troop != null) {
+            } else if(Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hitR, Mathf.Infinity, movLayer) && troop != null) {
                 // Clicking ground that hits no troop clears the current selection.
                 ResetTroop();
             }
@@ -172,7 +172,7 @@ public class PlayerController : MonoBehaviour
             //raycast variable to store outcome of ray
             RaycastHit hitR;
             //Raycast & object identification check (store to vars)
-            if(Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hitR, Mathf.Infinity, (int) movLayer + (int) troopLayer))
+            if(Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hitR, Mathf.Infinity, movLayer + troopLayer))
             {
                 //Check for troop selection var in memory
                 if(troop != null)
