@@ -15,8 +15,8 @@ public class CraftSystem : MonoBehaviour
     public Transform enemySpawn; // Enemy spawn
     public GameObject troop; // Reference to Sword troop
     public GameObject spearTroop; // reference to spear troop
-    public GameObject gingie; // Reference to Sword troop
-    public GameObject gingieSpear; // reference to spear troop
+    public GameObject gingie; // Reference to gingerbread Sword troop
+    public GameObject gingieSpear; // reference to gingerbread spear troop
     public GameObject enemyTroop; // Enemy Sword troop reference
     public GameObject enemySpear; // Enemy Spear troop reference
     [Range(0, 1)]
